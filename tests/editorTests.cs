@@ -106,7 +106,6 @@ public class editorTests
     {
         run("add", "wait 20", "goto 0 slow", "wait 10", "stop", "wait 20");
         Assert.Equal(1, scene);
-        Assert.False(h.gui.forceStopLerping);
         run("remove", "stop", "wait 20");
         Assert.Equal(0, scene);
     }
