@@ -298,7 +298,7 @@ public static class Engine
     {
         Time.deltaTime = deltaTime;
         var due = routines.ToList();
-        var scripts = Object.FindObjectsOfType<MonoBehaviour>().ToList();
+        var scripts = Object.FindObjectsOfType<MonoBehaviour>();
         foreach (MonoBehaviour s in scripts.Where(s => !s.started))
         {
             s.started = true;
