@@ -19,6 +19,11 @@ public class SceneIcon : MonoBehaviour
         iconImage.material = m;
     }
 
+    void OnDestroy()
+    {
+        Destroy(m);
+    }
+
     public void setRTT(RenderTexture rtt)
     {
         m.mainTexture = rtt;

@@ -161,6 +161,7 @@ public class sceneEditorGUI : MonoBehaviour
         int intScene = getCurrentSceneInt();
 
         sceneManager.getInstance().deleteScene(getCurrentSceneInt(), currentScene);
+        Destroy(sceneIconImages[intScene]);
         sceneIconImages.RemoveAt(getCurrentSceneInt());
         rebuildGUI(false);
 
@@ -226,6 +227,7 @@ public class sceneEditorGUI : MonoBehaviour
         {
             // All icon images are replaced with blank textures. With false, the existing textures
             // must already match the scene count, because they are indexed below.
+            sceneIconImages.ForEach(Destroy);
             sceneIconImages.Clear();
 
             while (sceneIconImages.Count < sceneManager.getInstance().getSceneCount())

@@ -30,6 +30,7 @@ public class Object
     {
         o.destroyed = true;
         Engine.scene.Remove(o as GameObject);
+        (o as GameObject)?.send("OnDestroy");
     }
 
     public static T[] FindObjectsOfType<T>()
