@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jobs, run through the start's own scene and commands.
 public class editorTests
 {
     editorHost h = new editorHost();
