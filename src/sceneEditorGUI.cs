@@ -57,8 +57,8 @@ public class sceneEditorGUI : MonoBehaviour
     {
         float asFloat = getCurrentScene();
         // Rounds half up but never past the last icon; 1.5 gives 2 only if a third icon exists.
-        float roundDown = asFloat % 1;
-        if (roundDown < 0.5f) return (int)asFloat; else
+        float fraction = asFloat % 1;
+        if (fraction < 0.5f) return (int)asFloat; else
         {
             if ((int)asFloat + 1 < sceneIcons.Count) return (int)asFloat + 1;
             else return (int)asFloat;
