@@ -35,10 +35,10 @@ public class placeableSelector : MonoBehaviour
     {
         if (!selected) return;
 
-        Vector3 smp = selected.position;
+        Vector3 groundPos = selected.position;
         // The marker sits on the ground directly under the selected object.
-        smp.y = 0;
-        transform.position = smp;
+        groundPos.y = 0;
+        transform.position = groundPos;
 
         // Only point 0 is updated; it takes the object's height, with x and z set to 0.
         line.SetPosition(0, new Vector3(0, selected.position.y, 0));
