@@ -137,8 +137,7 @@ public class sceneEditorGUI : MonoBehaviour
         // equal to scene index.
         if (sceneIconImages.Count < sceneManager.getInstance().getSceneCount())
         {
-            var rtt = new RenderTexture(rttRes, rttRes, 0);
-            sceneIconImages.Insert(sceneNum, rtt);
+            sceneIconImages.Insert(sceneNum, new RenderTexture(rttRes, rttRes, 0));
         }
         // Both the current slot and the new slot are rendered before the rebuild, because
         // rebuildGUI(false) reuses these textures as they are.
